@@ -96,6 +96,7 @@ public static class Program {
 		var manager = new GameObject("GameManager");
 		var game = manager.AddComponent<GameManager>();
 		game.Click = Sound("Click");
+		game.temp = manager;
 		var player = new GameObject("Player") { size = new Vector2(.4f, .4f) };
 		var run = manager.AddComponent<PlayerBehaviour>();
 		run.player = Body(player);

@@ -60,7 +60,14 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public virtual void RewardVideo(){
-
+		// Only a video watched to the end grants ad-free restarts, from the next restart on.
+		HZIncentivizedAd.show("", delegate(bool completed) {
+			if(completed){
+				disabledAd = 5;
+				PlayerPrefs.SetInt("AdlessRewardQuote",disabledAd);
+				(temp.GetComponent(typeof(PlayerBehaviour)) as PlayerBehaviour).ShowRewardDialog();
+			}
+		});
 	}
 	
 	public virtual void BouncyFlyerShare(){

@@ -51,6 +51,11 @@ public class HZInterstitialAd {
 
 public class HZIncentivizedAd {
 	public static void fetch(string tag) { Console.WriteLine("ads: rewarded video fetched"); }
+
+	public static void show(string tag, Action<bool> completed) {
+		Console.WriteLine("ads: rewarded video shown, watched to the end");
+		completed(true);
+	}
 }
 
 public class Share {

@@ -225,4 +225,19 @@ public class JobTests {
 		Menu();
 		Assert.Contains("play Click", Run("click Rating"));
 	}
+
+	[Fact]
+	public void RewardVideoGrantsAdFreeRestartsAndShowsDialog() {
+		Game();
+		Run("tap", "wait 2.2");
+		string watched = Run("click RewardVideo");
+		Assert.Contains("ads: rewarded video shown", watched);
+		Assert.Contains("show VideoReward", watched);
+		Assert.Contains("hide VideoReward", Run("click HideRewardDialog"));
+		int quota = PlayerPrefs.GetInt("AdlessRewardQuote");
+		Assert.True(quota > 1);
+		Run("click RestartLevel", "wait .3", "click RestartLevel", "wait .3");
+		Assert.Equal(quota - 2, PlayerPrefs.GetInt("AdlessRewardQuote"));
+		Assert.Equal(0, GameManager.fullscreenadCount);
+	}
 }
