@@ -323,9 +323,9 @@ namespace UnityEngine {
 			return values;
 		}
 
-		static string Get(string key) {
+		static string Get(string key, object defaultValue) {
 			string value;
-			return Load().TryGetValue(key, out value) ? value : null;
+			return Load().TryGetValue(key, out value) ? value : defaultValue.ToString();
 		}
 
 		static void Set(string key, object value) {
@@ -334,8 +334,8 @@ namespace UnityEngine {
 			File.WriteAllLines(path, values.Select(v => v.Key + "=" + v.Value));
 		}
 
-		public static int GetInt(string key, int defaultValue = 0) { return Get(key) == null ? defaultValue : int.Parse(Get(key)); }
-		public static float GetFloat(string key, float defaultValue) { return Get(key) == null ? defaultValue : float.Parse(Get(key)); }
+		public static int GetInt(string key, int defaultValue = 0) { return int.Parse(Get(key, defaultValue)); }
+		public static float GetFloat(string key, float defaultValue) { return float.Parse(Get(key, defaultValue)); }
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
 	}
