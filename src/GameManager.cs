@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using System;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class GameManager : MonoBehaviour {

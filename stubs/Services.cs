@@ -1,13 +1,10 @@
 // Stand-ins for the outside services that are not served here. They show nothing and print what they would
 // do: the ad SDK (HeyzapAds, HZBannerAd, HZInterstitialAd, HZIncentivizedAd), the games service (SocialWrapper,
 // and Social in the engine's namespace: signs the player in, keeps reported scores in memory), the phone's
-// share sheet (Share), and the Boo runtime namespace that the scripts import and do not use.
+// share sheet (Share).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-
-namespace Boo.Lang.Runtime {
-}
 
 namespace UnityEngine {
 	public static class Social {
