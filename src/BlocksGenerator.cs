@@ -21,7 +21,7 @@ public class BlocksGenerator : MonoBehaviour {
 		bool trigger = true;
 		// Spawning waits for the first tap; this object climbs at 5 units per second so blocks
 		// keep appearing above the player.
-		if((temp.GetComponent(typeof(PlayerBehaviour)) as PlayerBehaviour).GameStart == trigger){
+		if(temp.GetComponent<PlayerBehaviour>().GameStart == trigger){
 			transform.Translate(Vector2.up*Time.deltaTime*5);
 			// flag makes sure the repeating spawn is scheduled only once; without it every frame
 			// would add another timer.
@@ -33,7 +33,7 @@ public class BlocksGenerator : MonoBehaviour {
 		}
 		// After game over the spawn timer is cancelled, and flag stays 1, so spawning does not
 		// start again this scene.
-		if((temp.GetComponent(typeof(PlayerBehaviour)) as PlayerBehaviour).Gameover == 1)
+		if(temp.GetComponent<PlayerBehaviour>().Gameover == 1)
 			CancelInvoke("SpawnBlocks");
 	}
 	public virtual void SpawnBlocks(){

@@ -10,7 +10,7 @@ public class DestroyGameObject : MonoBehaviour {
 		temp = GameObject.Find("GameManager");
 		// Blocks start sliding sideways only after 5 s of play; a third of them, random 2, stay
 		// still.
-		if((temp.GetComponent(typeof(PlayerBehaviour)) as PlayerBehaviour).Timespan > 5){
+		if(temp.GetComponent<PlayerBehaviour>().Timespan > 5){
 
 		if(random == 0)
 			GetComponent<Rigidbody2D>().velocity = new Vector2(-3,0);
@@ -32,7 +32,7 @@ public class DestroyGameObject : MonoBehaviour {
 
 
 		// A second after game over every block clears itself.
-		if((temp.GetComponent(typeof(PlayerBehaviour)) as PlayerBehaviour).Gameover == 1)
+		if(temp.GetComponent<PlayerBehaviour>().Gameover == 1)
 			Invoke("DestroyObject",1);
 	}
 

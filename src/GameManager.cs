@@ -42,7 +42,7 @@ public class GameManager : MonoBehaviour {
 			fullscreenadCount = 0;
 		}
 		
-		Music = (GameObject.Find("Music Manager").GetComponent(typeof(AudioSource)) as AudioSource) ;
+		Music = GameObject.Find("Music Manager").GetComponent<AudioSource>();
 		if(Application.loadedLevelName == "MainMenu")
 		{
 			// Stored 1 means the toggle is on, and an on toggle means muted, as ToggleVolume and
@@ -64,7 +64,7 @@ public class GameManager : MonoBehaviour {
 			if(completed){
 				disabledAd = 5;
 				PlayerPrefs.SetInt("AdlessRewardQuote",disabledAd);
-				(temp.GetComponent(typeof(PlayerBehaviour)) as PlayerBehaviour).ShowRewardDialog();
+				temp.GetComponent<PlayerBehaviour>().ShowRewardDialog();
 			}
 		});
 	}

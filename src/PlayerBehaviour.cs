@@ -96,14 +96,14 @@ public class PlayerBehaviour : MonoBehaviour {
 		// Going past the left or right screen edge ends the run; flag1 stops this once the results
 		// screen is up.
 		if(PlayerPos.x < 0 && flag1 == 0){
-			(temp.GetComponent(typeof(PlayerCollide)) as PlayerCollide).CollideSoundPlay();
+			temp.GetComponent<PlayerCollide>().CollideSoundPlay();
 			// A delay of 0 runs GameOver on a later frame, not straight away.
 			Invoke("GameOver",0);
 			if(Gameover == 0)
 			player.velocity = new Vector2(2,speed);
 		}
 		if(PlayerPos.x > Screen.width && flag1 == 0){
-			(temp.GetComponent(typeof(PlayerCollide)) as PlayerCollide).CollideSoundPlay();
+			temp.GetComponent<PlayerCollide>().CollideSoundPlay();
 			Invoke("GameOver",0);
 			if(Gameover == 0)
 			player.velocity = new Vector2(-2,speed);

@@ -20,7 +20,7 @@ public class PlayerCollide : MonoBehaviour {
 				CollideSound.Play();
 				soundcontrol = true;
 			}
-			(temp.GetComponent(typeof(PlayerBehaviour)) as PlayerBehaviour).GameOver();
+			temp.GetComponent<PlayerBehaviour>().GameOver();
 			
 		}
 		

@@ -96,8 +96,7 @@ namespace UnityEngine {
 			return component;
 		}
 
-		public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
-		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
+		public T GetComponent<T>() where T : Component { return (T)components.FirstOrDefault(c => c is T); }
 	}
 
 	public class Component : Object {
@@ -105,7 +104,6 @@ namespace UnityEngine {
 		internal bool started;
 		internal override bool dead { get { return gameObject.destroyed; } }
 		public Transform transform { get { return gameObject.transform; } }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
 
 		// Calls a public method by name, as the engine sends its messages; a missing one is skipped.
