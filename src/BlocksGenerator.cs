@@ -18,10 +18,9 @@ public class BlocksGenerator : MonoBehaviour {
 	
 	// Update is called once per frame
 	public virtual void Update () {
-		bool trigger = true;
 		// Spawning waits for the first tap; this object climbs at 5 units per second so blocks
 		// keep appearing above the player.
-		if(temp.GetComponent<PlayerBehaviour>().GameStart == trigger){
+		if(temp.GetComponent<PlayerBehaviour>().GameStart){
 			transform.Translate(Vector2.up*Time.deltaTime*5);
 			// flag makes sure the repeating spawn is scheduled only once; without it every frame
 			// would add another timer.

@@ -66,7 +66,6 @@ public class PlayerBehaviour : MonoBehaviour {
 	
 	// Update is called once per frame
 	public virtual void Update () {
-		bool Start = true;
 		
 		// Space or a tap starts the run and asks FixedUpdate for one direction flip.
 		if(Input.GetKeyDown(KeyCode.Space) || Input.GetMouseButtonDown(0)){
@@ -84,9 +83,9 @@ public class PlayerBehaviour : MonoBehaviour {
 		}
 
 		// The score is elapsed time from the first tap until game over.
-		if(Gameover == 0 && GameStart == Start){
+		if(Gameover == 0 && GameStart){
 			Timespan += Time.deltaTime;
-			ScoreText.text = string.Empty + Timespan.ToString("F2") + "s";
+			ScoreText.text = Timespan.ToString("F2") + "s";
 		}
 		
 		// This schedules a new call every frame.
@@ -126,14 +125,13 @@ public class PlayerBehaviour : MonoBehaviour {
 	}
 
 	public virtual void FixedUpdate () {
-		bool Start = true;
 		// The first physics step after the start clears the flip request, so the opening tap only
 		// gives the initial push.
-		if(!initialboost && GameStart == Start){
+		if(!initialboost && GameStart){
 			initialboost = true;
 			flag = false;
 		}
-		if(flag == Start && Gameover == 0){
+		if(flag && Gameover == 0){
 			
 			// Flips the sign of the x speed; with x exactly 0 no flip happens.
 			if(player.velocity.x > 0){
@@ -165,18 +163,18 @@ public class PlayerBehaviour : MonoBehaviour {
 	public virtual void FadeInUI(){
 		flag1 = 1;
 		ObjectHolderUI.SetActive(true);
-		ScoreBoardText.text = string.Empty + ScoreText.text;
+		ScoreBoardText.text = ScoreText.text;
 		// Stored values go through two-decimal rounding so the saved best matches the time shown.
 		if(PlayerPrefs.GetFloat("BestScore", 0) == 0){
-			BestScoreText.text = string.Empty + ScoreBoardText.text;
+			BestScoreText.text = ScoreBoardText.text;
 			PlayerPrefs.SetFloat("BestScore", float.Parse(Timespan.ToString("F2")));
 		}
 		else if(float.Parse(	Timespan.ToString("F2")) > PlayerPrefs.GetFloat("BestScore", 0)){
 			PlayerPrefs.SetFloat("BestScore",float.Parse(	Timespan.ToString("F2")));
-			BestScoreText.text = string.Empty + ScoreBoardText.text;
+			BestScoreText.text = ScoreBoardText.text;
 		}
 		else
-			BestScoreText.text = string.Empty + PlayerPrefs.GetFloat("BestScore", 0) + "s";
+			BestScoreText.text = PlayerPrefs.GetFloat("BestScore", 0) + "s";
 	}
 
 

@@ -4,7 +4,6 @@ using UnityEngine;
 public class StyleAnimation : MonoBehaviour
 {
     public int random;
-    public StyleAnimation() {}
 				
 	// Use this for initialization
 	public void Start ()
@@ -12,11 +11,9 @@ public class StyleAnimation : MonoBehaviour
 		this.GetComponent<Rigidbody2D>().transform.position = Camera.main.ScreenToWorldPoint(new Vector2(Screen.width/2, Screen.height/10));
 		
 		var position = this.GetComponent<Rigidbody2D>().transform.position;
-		float z;
 		// Drop the camera's depth from ScreenToWorldPoint so the object sits at z = 0.
-		position.z = z = 0;
-		Vector3 newPosition;
-		this.GetComponent<Rigidbody2D>().transform.position = newPosition = position;
+		position.z = 0;
+		this.GetComponent<Rigidbody2D>().transform.position = position;
 		random = Random.Range(0, 2);
 		if (this.random == 0) {
 			this.GetComponent<Rigidbody2D>().velocity = new Vector2(-4, 3);
@@ -48,6 +45,4 @@ public class StyleAnimation : MonoBehaviour
 			}
 		}
 	}
-
-    public void Main() {}
 }
