@@ -120,7 +120,7 @@ public class PlayerBehaviour : MonoBehaviour {
 		RewardSuccessDialog.SetActive(true);
 	}
 	
-	public virtual float getCurrentSocre(){
+	public virtual float getCurrentScore(){
 		return Timespan;
 	}
 

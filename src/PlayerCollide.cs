@@ -12,8 +12,8 @@ public class PlayerCollide : MonoBehaviour {
 	public virtual void Start () {
 	}
 	
-	public virtual void OnCollisionEnter2D (Collision2D player) {
-		if(player.gameObject.tag == "blocks")
+	public virtual void OnCollisionEnter2D (Collision2D collision) {
+		if(collision.gameObject.tag == "blocks")
 		{
 			// soundcontrol keeps the crash sound to a single play; once set it is never cleared.
 			if(!soundcontrol){
@@ -25,8 +25,8 @@ public class PlayerCollide : MonoBehaviour {
 		}
 		
 	}
-	public virtual void OnCollisionExit2D (Collision2D player) {
-		if(player.gameObject.tag == "blocks")
+	public virtual void OnCollisionExit2D (Collision2D collision) {
+		if(collision.gameObject.tag == "blocks")
 		soundcontrol = true;
 		
 	}
