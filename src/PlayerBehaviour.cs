@@ -66,7 +66,6 @@ public class PlayerBehaviour : MonoBehaviour {
 	
 	// Update is called once per frame
 	public virtual void Update () {
-		
 		// Space or a tap starts the run and asks FixedUpdate for one direction flip.
 		if(Input.GetKeyDown(KeyCode.Space) || Input.GetMouseButtonDown(0)){
 			if(Gameover == 0)
